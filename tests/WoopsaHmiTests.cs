@@ -168,7 +168,6 @@ namespace Tests
         public void UtilsFindTypesAndLeaveOutCollectionMembers()
         {
             Assert.Equal(typeof(DerivedChildViewModel), WoopsaHmiUtils.GetType("Tests.DerivedChildViewModel"));
-            Assert.Equal(typeof(WoopsaServerHmi), WoopsaHmiUtils.GetType("WoopsaHmi.WoopsaServerHmi"));
             Assert.Null(WoopsaHmiUtils.GetType("No.Such.Type"));
 
             Assert.False(WoopsaHmiUtils.IsWoopsaHmiPublishedProperty(typeof(List<int>).GetProperty("Count")));

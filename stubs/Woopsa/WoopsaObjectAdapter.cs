@@ -34,12 +34,12 @@ namespace Woopsa
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Interface)]
     public class WoopsaVisibleAttribute : Attribute
     {
+        /// <summary>
+        /// This stand-in publishes by DefaultVisibility only and does not read the attribute.
+        /// </summary>
         public WoopsaVisibleAttribute(bool visible)
         {
-            Visible = visible;
         }
-
-        public bool Visible { get; }
     }
 
     public class PropertyDescription
