@@ -80,6 +80,21 @@ namespace Woopsa
             Respond(response, statusCode, contentType + "; charset=utf-8", Encoding.UTF8.GetBytes(body));
         }
 
+        internal static void RespondNotFound(HttpListenerResponse response)
+        {
+            Respond(response, 404, "text/plain", "Not found");
+        }
+
+        /// <summary>
+        /// The first segment of a '/'-separated path; rest is what follows it, "" where nothing does.
+        /// </summary>
+        internal static string FirstSegment(string path, out string rest)
+        {
+            int slash = path.IndexOf('/');
+            rest = slash < 0 ? "" : path.Substring(slash + 1);
+            return slash < 0 ? path : path.Substring(0, slash);
+        }
+
         internal static string ContentType(string path)
         {
             switch (Path.GetExtension(path).ToLowerInvariant())
@@ -110,15 +125,15 @@ namespace Woopsa
                 {
                     return; // stopped
                 }
-                string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
-                int slash = path.IndexOf('/');
-                IHTTPRouteHandler handler = Routes.Find(slash < 0 ? path : path.Substring(0, slash), context.Request.HttpMethod);
+                string subPath;
+                string route = FirstSegment(Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/'), out subPath);
+                IHTTPRouteHandler handler = Routes.Find(route, context.Request.HttpMethod);
                 try
                 {
                     if (handler == null)
-                        Respond(context.Response, 404, "text/plain", "Not found");
+                        RespondNotFound(context.Response);
                     else
-                        handler.HandleRequest(context, slash < 0 ? "" : path.Substring(slash + 1));
+                        handler.HandleRequest(context, subPath);
                 }
                 catch (Exception e)
                 {
@@ -154,9 +169,9 @@ namespace Woopsa
 
         void IHTTPRouteHandler.HandleRequest(HttpListenerContext context, string subPath)
         {
-            int slash = subPath.IndexOf('/');
-            string verb = slash < 0 ? subPath : subPath.Substring(0, slash);
-            IWoopsaElement element = _root.ByPath(slash < 0 ? "" : subPath.Substring(slash + 1));
+            string path;
+            string verb = WebServer.FirstSegment(subPath, out path);
+            IWoopsaElement element = _root.ByPath(path);
             Dictionary<string, string> form = ReadForm(context.Request);
             string answer = null;
             if (verb == "meta" && element is IWoopsaContainer)
@@ -177,7 +192,7 @@ namespace Woopsa
                 answer = ValueAnswer(method.Invoke(method.ArgumentInfos.Select(argument => WoopsaValue.ToWoopsaValue(form[argument.Name], argument.Type)).ToList()));
             }
             if (answer == null)
-                WebServer.Respond(context.Response, 404, "text/plain", "Not found");
+                WebServer.RespondNotFound(context.Response);
             else
                 WebServer.Respond(context.Response, 200, "application/json", answer);
         }
@@ -243,10 +258,8 @@ namespace Woopsa
             Assembly assembly = _assembly;
             if (assembly == null)
             {
-                int slash = subPath.IndexOf('/');
-                string assemblyName = slash < 0 ? subPath : subPath.Substring(0, slash);
+                string assemblyName = WebServer.FirstSegment(subPath, out subPath);
                 assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == assemblyName);
-                subPath = slash < 0 ? "" : subPath.Substring(slash + 1);
             }
             string resourceName = string.Join(".", new[] { assembly?.GetName().Name, _resourcePathInAssembly, subPath.Replace('/', '.') }
                 .Where(part => !string.IsNullOrEmpty(part)));
@@ -254,7 +267,7 @@ namespace Woopsa
             {
                 if (stream == null)
                 {
-                    WebServer.Respond(context.Response, 404, "text/plain", "Not found");
+                    WebServer.RespondNotFound(context.Response);
                     return;
                 }
                 MemoryStream content = new MemoryStream();
@@ -282,7 +295,7 @@ namespace Woopsa
             if (path.StartsWith(_baseDirectory + Path.DirectorySeparatorChar) && File.Exists(path))
                 WebServer.Respond(context.Response, 200, WebServer.ContentType(path), File.ReadAllBytes(path));
             else
-                WebServer.Respond(context.Response, 404, "text/plain", "Not found");
+                WebServer.RespondNotFound(context.Response);
         }
     }
 }
