@@ -183,7 +183,7 @@ namespace WoopsaHmi
                 {
                     TypeDescription description = GetTypeDescription(exposedType);
                     PropertyDescription propertyDescription;
-                    if (description.Properties.TryGetValue("TypeModelFullName", out propertyDescription))
+                    if (description.Properties.TryGetValue(WoopsaHmiConst.TypeModelFullNamePropertyName, out propertyDescription))
                         property = propertyDescription.PropertyInfo;
 
                     _typeModelFullNamePropertyByType[exposedType] = property;
