@@ -249,7 +249,7 @@ namespace WoopsaHmi
                                         WoopsaSerializationConst.WoopsaSerializationMethodName,
                                         WoopsaValueType.JsonData,
                                         new List<WoopsaMethodArgumentInfo>() { new WoopsaMethodArgumentInfo(WoopsaSerializationConst.WoopsaSerializationArgumentName, WoopsaValueType.WoopsaLink) },
-                                        _ => HandleCall(root, _.ElementAt(0)));
+                                        arguments => HandleCall(root, arguments.ElementAt(0)));
         }
         #endregion
 
@@ -285,14 +285,14 @@ namespace WoopsaHmi
         /// </summary>
         bool SerializeProperties(StringBuilder stringBuilder, IWoopsaObject woopsaObject)
         {
-            bool firstProperty = false;
+            bool hasProperties = false;
             bool first = true;
             foreach (var property in woopsaObject.Properties)
             {
                 if (first)
                 {
                     first = false;
-                    firstProperty = true;
+                    hasProperties = true;
                 }
                 else
                     stringBuilder.Append(',');
@@ -304,7 +304,7 @@ namespace WoopsaHmi
 
                 WoopsaFormat.SerializeKeyValue(stringBuilder, property.Name, property.Value.AsText, quote, quote);
             }
-            return firstProperty;
+            return hasProperties;
         }
 
         /// <summary>
@@ -315,16 +315,16 @@ namespace WoopsaHmi
         /// </summary>
         void Serialize(StringBuilder stringBuilder, IWoopsaContainer container)
         {
-            bool firstProperty = false;
+            bool hasProperties = false;
             //append properties and items in a Dictionary
             // json format
             stringBuilder.Append('{');
 
             var woopsaObject = container as IWoopsaObject;
             if (woopsaObject != null)
-                firstProperty = SerializeProperties(stringBuilder, woopsaObject);
+                hasProperties = SerializeProperties(stringBuilder, woopsaObject);
 
-            SerializeItems(stringBuilder, container, firstProperty);
+            SerializeItems(stringBuilder, container, hasProperties);
 
             stringBuilder.Append('}');
             //end json format
